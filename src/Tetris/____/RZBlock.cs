@@ -1,0 +1,58 @@
+using System.Windows;
+using System.Windows.Media;
+using Tetris.Blocks;
+
+namespace Tetris
+{
+    public class RZBlock:BlockGeometry
+    {
+        public RZBlock()
+        {
+            blocks = new SingleBlock[4];
+            for (int i = 0; i < blocks.Length; i++)
+            {
+                blocks[i] = new SingleBlock();
+                blocks[i].Color = Colors.Orange;
+            }
+            blocks[0].AbsolutePosition = new Point(-1, 0);
+            blocks[1].AbsolutePosition = new Point(0, 0);
+            blocks[2].AbsolutePosition = new Point(0, 1);
+            blocks[3].AbsolutePosition = new Point(1, 1);
+            RelativelyPosition = new Point(4,-1);
+        }
+
+        //Define rotation2: [X,Y]=>[Y,-X] when block[0] is on the right (X=1, Y=0)
+        //Define rotation1: [X,Y]=>[-Y,X] otherwise 
+        public override void Rotation()
+        {
+            Point[] newPoints = new Point[4];
+            for (int i = 0; i < 4; i++)
+            {
+                if (i == 1)
+                {
+                    continue;//Block[1] is the central block which remains unmoved
+                }
+                else //Decide which direction to rotate (ie, to the left or right) 
+                {
+                    if (Blocks[0].AbsolutePosition.X == 1)
+                    {
+                        newPoints[i] = new Point(Blocks[i].AbsolutePosition.Y,
+                            Blocks[i].AbsolutePosition.X * -1);
+                    }
+                    else
+                    {
+                        newPoints[i] = new Point(Blocks[i].AbsolutePosition.Y * -1,
+                            Blocks[i].AbsolutePosition.X);
+                    }
+                }
+            }
+            if (IsCanRotation(newPoints) == false)
+                return;
+            for (int i = 0; i < newPoints.Length; i++)
+            {
+                Blocks[i].AbsolutePosition = newPoints[i];
+            }
+            SetPosition();
+        }
+    }
+}
