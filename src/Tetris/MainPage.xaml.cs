@@ -92,6 +92,7 @@ namespace Tetris
             curTollGate = 0;
             totalScore = 0;
             lbTollGate.Text = (curTollGate + 1).ToString();
+            lbScore.Text = totalScore.ToString();
             curFallStep = initFallStep;
             curScoreStep = initScoreStep;
 
