@@ -95,7 +95,8 @@ namespace System.Windows.Threading
             Started.Remove(this);
         }
 
-        //Each started timer ticks once for each Interval that elapses, in the order they fall due
+        //Each started timer ticks once for each Interval that elapses, in the order they fall due;
+        //an Interval set in Tick counts from that tick
         internal static void Pass(TimeSpan time)
         {
             TimeSpan end = Now + time;
@@ -103,8 +104,8 @@ namespace System.Windows.Threading
             while ((next = Started.OrderBy(timer => timer.due).FirstOrDefault()) != null && next.due <= end)
             {
                 Now = next.due;
-                next.due = Now + next.Interval;
                 next.Tick?.Invoke(next, EventArgs.Empty);
+                next.due = Now + next.Interval;
             }
             Now = end;
         }
